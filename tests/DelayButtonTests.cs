@@ -10,20 +10,20 @@ namespace Garretor.Windows.Tests
         [Fact]
         public void ClickOnlyAfterIntervalAndReleaseClearsTheFill()
         {
-            var button = new DelayButton { Interval = 300, Width = 100, Height = 30 };
+            var button = new DelayButton { Interval = 600, Width = 100, Height = 30 };
             var clicks = 0;
             button.Click += (s, e) => clicks++;
 
             ThemeTests.RaiseMouse(button, "OnMouseDown");
-            Thread.Sleep(100);
-            Assert.NotNull(button.BackgroundImage);
+            Assert.True(SpinWait.SpinUntil(() => button.BackgroundImage != null, 450), "fill drawn while held");
             ThemeTests.RaiseMouse(button, "OnMouseUp");
             Assert.Equal(0, clicks);
 
             ThemeTests.RaiseMouse(button, "OnMouseDown");
-            Thread.Sleep(400);
+            Thread.Sleep(700);
             ThemeTests.RaiseMouse(button, "OnMouseUp");
             Assert.Equal(1, clicks);
+            Assert.Null(button.BackgroundImage);
             Thread.Sleep(50);
             Assert.Null(button.BackgroundImage);
         }

@@ -31,10 +31,10 @@ namespace Garretor.Windows.Tests
             }
         }
 
-        internal static void RaiseMouse(Control control, string method, int x = 1)
+        internal static void RaiseMouse(Control control, string method)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 1, 0) });
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
         }
 
         [Fact]

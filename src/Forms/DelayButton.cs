@@ -50,7 +50,12 @@ namespace Garretor.Windows.Forms
           break;
         }
         else
+        {
           ChangeBackground(_sw.ElapsedMilliseconds);
+          // A release while this fill was drawn has cleared the background already: clear it again.
+          if (_worker.CancellationPending)
+            ResumeBackground();
+        }
       }
     }
 
