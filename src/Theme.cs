@@ -64,7 +64,7 @@ namespace Garretor.Windows
                         string json = File.ReadAllText(filename);
                         // Comments in the file are skipped. Other non-standard JSON fails the
                         // parse, and every override is then dropped.
-                        JsonDocument doc = JsonDocument.Parse(json,
+                        using JsonDocument doc = JsonDocument.Parse(json,
                                            new JsonDocumentOptions
                                            {
                                                CommentHandling = JsonCommentHandling.Skip
@@ -74,7 +74,7 @@ namespace Garretor.Windows
                         foreach (JsonProperty prop in ele.EnumerateObject())
                         {
                             JsonElement valEle = prop.Value;
-                            if (valEle.ValueKind == JsonValueKind.Object && prop.Name.ToLower().IndexOf("color") != 1)
+                            if (valEle.ValueKind == JsonValueKind.Object && prop.Name.ToLower().IndexOf("color") != -1)
                             {
                                 var themeColor = JsonSerializer.Deserialize<ThemeColor>(valEle.ToString());
                                 SetColorByName(pps, prop.Name, themeColor);

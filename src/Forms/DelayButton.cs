@@ -51,10 +51,12 @@ namespace Garretor.Windows.Forms
         }
         else
         {
-          ChangeBackground(_sw.ElapsedMilliseconds);
-          // A release while this fill was drawn has cleared the background already: clear it again.
-          if (_worker.CancellationPending)
-            ResumeBackground();
+          // Drawn on the UI thread, and not after a release there has cleared the fill.
+          Invoke(new Action(() =>
+          {
+            if (!_worker.CancellationPending)
+              ChangeBackground(_sw.ElapsedMilliseconds);
+          }));
         }
       }
     }
@@ -111,17 +113,21 @@ namespace Garretor.Windows.Forms
       Image img = new Bitmap(Width, Height);
       // The fill grows linearly with time: Width 100 and Interval 1000 give 25 px after 250 ms.
       // The gradient runs from top to bottom.
-      LinearGradientBrush brush = new LinearGradientBrush(new PointF(0, 0), new PointF(0, Height), GradientUpColor, GradientDownColor);
-      Graphics gfx = Graphics.FromImage(img);
-      gfx.FillRectangle(brush, new RectangleF(0, 0, x, Height));
+      using (LinearGradientBrush brush = new LinearGradientBrush(new PointF(0, 0), new PointF(0, Height), GradientUpColor, GradientDownColor))
+      using (Graphics gfx = Graphics.FromImage(img))
+        gfx.FillRectangle(brush, new RectangleF(0, 0, x, Height));
       //设定画布
+      Image old = BackgroundImage;
       BackgroundImage = img;
+      old?.Dispose();
     }
 
     private void ResumeBackground()
     {
       //使用默认背景
+      Image old = BackgroundImage;
       BackgroundImage = null;
+      old?.Dispose();
     }
 
   }

@@ -208,10 +208,11 @@ namespace Garretor.Windows.Themes
       if (null != ico)
       {
         Image img = new Bitmap(picIcon.Size.Width, picIcon.Size.Height);
-        Graphics gfx = Graphics.FromImage(img);
+        using Graphics gfx = Graphics.FromImage(img);
+        using Bitmap icoBitmap = ico.ToBitmap();
         // Right-aligns the icon and centres it vertically: a 48x48 box with a 32x32 icon draws it
         // at (16, 8).
-        gfx.DrawImage(ico.ToBitmap(), picIcon.Size.Width - ico.Width, picIcon.Size.Height / 2 - ico.Height / 2);
+        gfx.DrawImage(icoBitmap, picIcon.Size.Width - ico.Width, picIcon.Size.Height / 2 - ico.Height / 2);
         gfx.Flush();
         picIcon.Image = img;
       }
