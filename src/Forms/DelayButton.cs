@@ -113,9 +113,9 @@ namespace Garretor.Windows.Forms
       Image img = new Bitmap(Width, Height);
       // The fill grows linearly with time: Width 100 and Interval 1000 give 25 px after 250 ms.
       // The gradient runs from top to bottom.
-      using (LinearGradientBrush brush = new LinearGradientBrush(new PointF(0, 0), new PointF(0, Height), GradientUpColor, GradientDownColor))
-      using (Graphics gfx = Graphics.FromImage(img))
-        gfx.FillRectangle(brush, new RectangleF(0, 0, x, Height));
+      using LinearGradientBrush brush = new LinearGradientBrush(new PointF(0, 0), new PointF(0, Height), GradientUpColor, GradientDownColor);
+      using Graphics gfx = Graphics.FromImage(img);
+      gfx.FillRectangle(brush, new RectangleF(0, 0, x, Height));
       //设定画布
       Image old = BackgroundImage;
       BackgroundImage = img;
