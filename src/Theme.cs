@@ -201,16 +201,16 @@ namespace Garretor.Windows
                 // Only direct children are visited, and containers recurse below. The first
                 // matching branch wins, so a subclass must be tested before its base class. An
                 // exception from one child skips its remaining siblings at this level.
-                foreach (Control control2 in control.Controls)
+                foreach (Control child in control.Controls)
                 {
-                    if (control2 is Label)
+                    if (child is Label)
                     {
-                        control2.BackColor = themeColors.LabelBackColor;
-                        control2.ForeColor = themeColors.LabelForeColor;
+                        child.BackColor = themeColors.LabelBackColor;
+                        child.ForeColor = themeColors.LabelForeColor;
                     }
-                    else if (control2 is TextBox)
+                    else if (child is TextBox)
                     {
-                        var txt = (TextBox)control2;
+                        var txt = (TextBox)child;
                         txt.ForeColor = themeColors.TextForeColor;
                         txt.BorderStyle = BorderStyle.Fixed3D;
                         if (txt.Enabled)
@@ -226,28 +226,28 @@ namespace Garretor.Windows
                             }
                         }
                     }
-                    else if (control2 is ComboBox)
+                    else if (child is ComboBox)
                     {
-                        control2.BackColor = themeColors.TextBackColor_Disable;
-                        control2.ForeColor = themeColors.TextForeColor;
+                        child.BackColor = themeColors.TextBackColor_Disable;
+                        child.ForeColor = themeColors.TextForeColor;
                     }
-                    else if (control2 is Button)
+                    else if (child is Button)
                     {
-                        var btn = (Button)control2;
+                        var btn = (Button)child;
                         btn.BackColor = themeColors.ButtonBackColor;
                         btn.ForeColor = themeColors.ButtonForeColor;
                         btn.FlatStyle = FlatStyle.Flat;
                         btn.FlatAppearance.BorderSize = themeColors.ButtonBorderSize;
                         btn.FlatAppearance.BorderColor = themeColors.ButtonBorderColor;
                     }
-                    else if (control2 is SelectableButton)
+                    else if (child is SelectableButton)
                     {
-                        control2.BackColor = themeColors.ButtonBackColor;
-                        control2.ForeColor = themeColors.ButtonForeColor;
+                        child.BackColor = themeColors.ButtonBackColor;
+                        child.ForeColor = themeColors.ButtonForeColor;
                     }
-                    else if (control2 is DataGridView)
+                    else if (child is DataGridView)
                     {
-                        var dg = (DataGridView)control2;
+                        var dg = (DataGridView)child;
                         // A fully transparent table colour is made opaque with the same RGB, so
                         // (0,30,30,30) becomes (255,30,30,30). Partial alpha such as 128 is passed
                         // through unchanged.
@@ -275,9 +275,9 @@ namespace Garretor.Windows
                         dg.RowHeadersDefaultCellStyle.ForeColor = themeColors.FormForeColor;
                         dg.RowsDefaultCellStyle.BackColor = themeColors.TableDataBackColor;
                     }
-                    else if (control2 is GroupBox) // 特殊コントロールは先にしておくこと。
+                    else if (child is GroupBox) // 特殊コントロールは先にしておくこと。
                     {
-                        var gb = (GroupBox)control2;
+                        var gb = (GroupBox)child;
                         gb.ForeColor = themeColors.TextForeColor;
 
                         // Only container branches recurse, and leaf controls such as labels and
@@ -287,9 +287,9 @@ namespace Garretor.Windows
                             SetTheme(gb, themeColors);
                         }
                     }
-                    else if (control2 is TableLayoutPanel)
+                    else if (child is TableLayoutPanel)
                     {
-                        var tlp = (TableLayoutPanel)control2;
+                        var tlp = (TableLayoutPanel)child;
                         tlp.BackColor = themeColors.TableBackColor;
                         tlp.ForeColor = themeColors.FormForeColor;
 
@@ -298,31 +298,31 @@ namespace Garretor.Windows
                             SetTheme(tlp, themeColors);
                         }
                     }
-                    else if (control2 is ThemeForm) // Form && UserControlの継承クラスは先にやっておくこと
+                    else if (child is ThemeForm) // Form && UserControlの継承クラスは先にやっておくこと
                     {
-                        var ctrl = (ThemeForm)control2;
+                        var ctrl = (ThemeForm)child;
                         // Theme-aware children apply their own theme instead of the colours passed
                         // in here.
                         ctrl.ResetTheme();
                     }
-                    else if (control2 is Form) // Form && UserControlの継承クラスは先にやっておくこと
+                    else if (child is Form) // Form && UserControlの継承クラスは先にやっておくこと
                     {
-                        var frm = (Form)control2;
+                        var frm = (Form)child;
                         ResetTheme(frm, themeColors);
                     }
-                    else if (control2 is ThemeUserControl) // Form && UserControlの継承クラスは先にやっておくこと
+                    else if (child is ThemeUserControl) // Form && UserControlの継承クラスは先にやっておくこと
                     {
-                        var ctrl = (ThemeUserControl)control2;
+                        var ctrl = (ThemeUserControl)child;
                         ctrl.ResetTheme();
                     }
                     else // Panelかその他はここできままとめ
                     {
-                        control2.BackColor = themeColors.FormBackColor;
-                        control2.ForeColor = themeColors.FormForeColor;
+                        child.BackColor = themeColors.FormBackColor;
+                        child.ForeColor = themeColors.FormForeColor;
 
-                        if (control2.HasChildren)
+                        if (child.HasChildren)
                         {
-                            SetTheme(control2, themeColors);
+                            SetTheme(child, themeColors);
                         }
                     }
                 }
@@ -345,9 +345,9 @@ namespace Garretor.Windows
                 // The font is set explicitly on every descendant, so children no longer inherit it
                 // from their parent.
                 control.Font = font;
-                foreach (Control control2 in control.Controls)
+                foreach (Control child in control.Controls)
                 {
-                    SetFont(control2, font);
+                    SetFont(child, font);
                 }
             }
             catch (Exception ex)
