@@ -69,7 +69,7 @@ namespace Garretor.Windows
                                            {
                                                CommentHandling = JsonCommentHandling.Skip
                                            });
-                        var pps = currentTheme.GetType().GetProperties();
+                        var properties = currentTheme.GetType().GetProperties();
                         JsonElement ele = doc.RootElement;
                         foreach (JsonProperty prop in ele.EnumerateObject())
                         {
@@ -77,7 +77,7 @@ namespace Garretor.Windows
                             if (valEle.ValueKind == JsonValueKind.Object && prop.Name.ToLower().IndexOf("color") != -1)
                             {
                                 var themeColor = JsonSerializer.Deserialize<ThemeColor>(valEle.ToString());
-                                SetColorByName(pps, prop.Name, themeColor);
+                                SetColorByName(properties, prop.Name, themeColor);
                             }
                             else if (valEle.ValueKind == JsonValueKind.Number)
                             {
@@ -85,7 +85,7 @@ namespace Garretor.Windows
                                 // below then ends the loop, so later keys are skipped while
                                 // earlier ones stay applied.
                                 int intVal = valEle.GetInt32();
-                                SetIntByName(pps, prop.Name, intVal);
+                                SetIntByName(properties, prop.Name, intVal);
                             }
                         }
                     }
@@ -99,26 +99,26 @@ namespace Garretor.Windows
             }
         }
 
-        private static void SetColorByName(PropertyInfo[] pps, string name, ThemeColor color)
+        private static void SetColorByName(PropertyInfo[] properties, string name, ThemeColor color)
         {
-            foreach (var pp in pps)
+            foreach (var property in properties)
             {
                 // The key must match a writable property name exactly, case included. A value
                 // whose type does not fit the property makes SetValue throw, which also ends the
                 // loop.
-                if (pp.CanWrite && pp.Name == name)
+                if (property.CanWrite && property.Name == name)
                 {
-                    pp.SetValue(currentTheme, color.ToColor());
+                    property.SetValue(currentTheme, color.ToColor());
                 }
             }
         }
-        private static void SetIntByName(PropertyInfo[] pps, string name, int intVal)
+        private static void SetIntByName(PropertyInfo[] properties, string name, int intVal)
         {
-            foreach (var pp in pps)
+            foreach (var property in properties)
             {
-                if (pp.CanWrite && pp.Name == name)
+                if (property.CanWrite && property.Name == name)
                 {
-                    pp.SetValue(currentTheme, intVal);
+                    property.SetValue(currentTheme, intVal);
                 }
             }
         }
